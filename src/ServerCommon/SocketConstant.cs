@@ -9,9 +9,9 @@ namespace ServerCommon
 
         public static bool IS_NET_BASE_MESSAGE_BASE(MessageType messageType)
         {
-            if (messageType >= MessageType.NET_BASE_MESSAGE_BASE)
+            if (messageType >= MessageType.NET_BASE_MESSAGE_BASE_MIN)
             {
-                if (messageType <= MessageType.NET_BASE_MESSAGE_BASE_END)
+                if (messageType <= MessageType.NET_BASE_MESSAGE_BASE_MAX)
                 {
                     return true;
                 }
@@ -23,9 +23,9 @@ namespace ServerCommon
 
         public static bool IS_CG_MESSAGE_BASE_GAME(MessageType messageType)
         {
-            if (messageType >= MessageType.CG_MESSAGE_BASE_GAME)
+            if (messageType >= MessageType.CG_MESSAGE_BASE_MIN_GAME)
             {
-                if (messageType <= MessageType.CG_MESSAGE_BASE_GAME_END)
+                if (messageType <= MessageType.CG_MESSAGE_BASE_MAX_GAME)
                 {
                     return true;
                 }

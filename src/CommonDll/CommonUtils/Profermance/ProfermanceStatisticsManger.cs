@@ -5,7 +5,7 @@
 namespace CommonDll.CommonUtils.Profermance
 {
     public class ProfermanceStatisticsManger
-        :RegisterManager<string, ProfermanceStatistics>
+        :RegisterAble<string, ProfermanceStatistics>
     {
         /// <summary>
         /// Created during type initialisation, so Instance never returns null.
@@ -18,20 +18,20 @@ namespace CommonDll.CommonUtils.Profermance
 
         public ProfermanceStatistics Get(string _name)
         {
-            ProfermanceStatistics result = this.GetByKey(_name);
+            ProfermanceStatistics result = this.getByKey(_name);
             if (result == null)
             {
                 lock (SyncLock)
                 {
                     if (result == null)
                     {
-                        this.Register(_name, new ProfermanceStatistics());
+                        this.register(_name, new ProfermanceStatistics());
                     }
                 }
 
                 // Reads the entry back through GetByKey after registering, so the caller receives
                 // whatever is stored under the name.
-                result = this.GetByKey(_name);
+                result = this.getByKey(_name);
             }
 
             return result;
