@@ -1,0 +1,4 @@
+public class ConstantUtil
+{
+    public static readonly int IntInvalid = -1;
+}
