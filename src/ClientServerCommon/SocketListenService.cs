@@ -209,6 +209,7 @@ namespace ClientServerCommon
             ServerCommon.SocketInfo socketInfo = new ServerCommon.SocketInfo();
             socketInfo.SocketInfoManagerRef = this.SocketInfoManager;
             socketInfo.socket = clientSocket;
+            socketInfo.socketInfoType = ServerCommon.SocketInfoType.Server;
             socketInfo.connectTime = TimeUtil.NowDateTime();
             socketInfo.NetChannel = this.NetChannel;
             socketInfo.MessageRegisterRecevier = messageRegisterRecevier;
