@@ -91,7 +91,7 @@ namespace ServerCommon
         {
             if(type == SocketInfoSelectorType.Receiver)
             {
-                if (socketInfo.socketInfoType == SocketInfoType.Client &&
+                if (socketInfo.socketInfoType == SocketInfoType.Server &&
                     SocketConstant.SocketModuleType == SocketModuleType.AsyncEvent)
                 {
                     if (socketInfo.AsyncUserTokenRef == null) return false;
