@@ -64,6 +64,7 @@ namespace ServerCommon
                 foreach (var ele in m_clientSocketList)
                 {
                     ele.WantToClose("SocketInfoManager.CloseAll()");
+                    ele.close();
                     LogUtilServer.All.Info("SocketInfoManager.CloseAll(). shutdown socket ...   "+ele.flag);
                 }
                 m_clientSocketList.Clear();
