@@ -407,6 +407,10 @@ namespace ServerCommon
                 if (msg.MessageId == NetMessageCommon.MessageType.NET_HEART_BEAT)
                 {
                     socketInfo.lastHeartBeatTime = TimeUtil.NowDateTime();
+                    NetHeartBeatFeedback netHeartBeatFeedback = new NetHeartBeatFeedback();
+                    netHeartBeatFeedback.requestTimeStamp = (msg.ProbuffObject as NetHeartBeat).timeStamp;
+                    netHeartBeatFeedback.responseTimeStamp = TimeUtil.DateTimeToString(TimeUtil.NowDateTime());
+                    socketInfo.SendMessageQEnqueue(new NetMessage(NetMessageCommon.MessageType.NET_HEART_BEAT_FEEDBACK, netHeartBeatFeedback));
                 }
                 if (msg.MessageId == NetMessageCommon.MessageType.NET_HEART_BEAT_FEEDBACK)
                 {
