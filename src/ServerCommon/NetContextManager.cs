@@ -223,7 +223,7 @@ namespace ServerCommon
                 else
                 {
                     // Check
-                    if (netContext.IsSocketInfoDisconnected())
+                    if (netContext.CheckSocketInfoDisconnect())
                     {
                         // Check TimeOut
                         if (netContext.IsSocketInfoDisconnectTimeOut(now, SocketConstant.NetContextSocketInfoDisconnectTimeOutLimit))
