@@ -13,9 +13,8 @@ public class CommonUtil
         {
             return Dns.GetHostAddresses(hostNameOrAddress);
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            LogUtilServer.All.Warning("GetHostAddresses failed. " + hostNameOrAddress + " " + e.Message);
             return new IPAddress[0];
         }
     }
