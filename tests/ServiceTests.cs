@@ -40,6 +40,23 @@ namespace NetCommon.Tests
         }
 
         [Fact]
+        public void ManyWorkThreadsLeaveTogetherAndEachIsRemoved()
+        {
+            CountingService service = new CountingService();
+            service.InitWorkThreadCount(64);
+            Assert.True(service.Start());
+            Poll.Until(() => service.RunCount > 0);
+
+            service.Stop();
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (service.GetThreadIds().Count > 0 && DateTime.Now < end)
+            {
+            }
+            Assert.Empty(service.GetThreadIds());
+            XServiceManager.Instance.RemoveService(service);
+        }
+
+        [Fact]
         public void ServiceWhoseOnStartFailsIsNotStarted()
         {
             CountingService service = new CountingService();

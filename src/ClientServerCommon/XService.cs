@@ -41,8 +41,8 @@ namespace ClientServerCommon
 
 
         /// <summary>
-        /// Called before every pass. An override can vary how many OnRun calls the next pass makes,
-        /// and its result overwrites the value set through SetSteppingCount.
+        /// Called before every pass. An override can vary how many OnRun calls the next pass makes;
+        /// each thread keeps its own result, and the value set through SetSteppingCount stays.
         /// </summary>
         protected virtual int OnDynamicCalculateStepCount()
         {
@@ -86,12 +86,15 @@ namespace ClientServerCommon
             for ( int i=0; i<WorkThreadCount; i++ )
             {
                 Thread thread = new Thread(this.LoopRun);
-                thread.Start();
-			    // OnNewWorkThread runs after thread.Start, so the new thread may already be
-			    // calling OnRun before the subclass has seen its id.
+			    // OnNewWorkThread runs before thread.Start, so the subclass has seen the new
+			    // thread's id before that thread calls OnRun.
 			    this.OnNewWorkThread(thread.ManagedThreadId);
+                lock (m_threadList)
+                {
+                    m_threadList.Add(thread);
+                }
+                thread.Start();
                 LogUtilServer.All.InfoFormat("<Service : {0}> new ThreadId = [{1}]", GetServiceType(), thread.ManagedThreadId);
-                m_threadList.Add(thread);
             }
 
             LogUtilServer.All.InfoFormat("<Service : {0}> start end. new thread total count = {1}", GetServiceType(), this.m_threadList.Count);
@@ -131,9 +134,9 @@ namespace ClientServerCommon
                 // carries on with the next pass.
                 try
                 {
-                    m_steppingCount = OnDynamicCalculateStepCount();
+                    int steppingCount = OnDynamicCalculateStepCount();
 
-                    for (int i = 0; i < this.SteppingCount; i++)
+                    for (int i = 0; i < steppingCount; i++)
                     {
                         OnRun(); ///< 具体服务的主体内容由子类实现此方法，以实现最终的统一调用接口
                     }
@@ -144,7 +147,12 @@ namespace ClientServerCommon
                 }
             }
 
-            if (m_threadList.Remove(Thread.CurrentThread))
+            bool removed;
+            lock (m_threadList)
+            {
+                removed = m_threadList.Remove(Thread.CurrentThread);
+            }
+            if (removed)
             {
                 LogUtilServer.All.InfoFormat("<Service : {0}> remove ThreadId = [{1}] ", GetServiceType(), Thread.CurrentThread.ManagedThreadId);
             }
@@ -169,9 +177,12 @@ namespace ClientServerCommon
         public List<int> GetThreadIds()
         {
             List<int> threadIds = new List<int>();
-            foreach( Thread thread in m_threadList )
+            lock (m_threadList)
             {
-                threadIds.Add(thread.ManagedThreadId);
+                foreach( Thread thread in m_threadList )
+                {
+                    threadIds.Add(thread.ManagedThreadId);
+                }
             }
 
             return threadIds;
