@@ -157,7 +157,7 @@ namespace ServerCommon
                 netMsg.SerialNumber = this.LastSendSerialNumber;
             }
 
-            LogUtilServer.All.Info("IncreaseSendSerialNumber. " + this.SocketInfo.flag + " [Send] " + this.SocketInfo.NetChannel + " " + OnGetNetContextMark() + " " + (m_lastSendSerialNumber + 1) + " netMsg = " + netMsg.ToString());
+            LogUtilServer.All.Info("IncreaseSendSerialNumber. " + this.SocketInfo?.flag + " [Send] " + this.SocketInfo?.NetChannel + " " + OnGetNetContextMark() + " " + (m_lastSendSerialNumber + 1) + " netMsg = " + netMsg.ToString());
 
             netMsg.SerialNumber = m_lastSendSerialNumber = (m_lastSendSerialNumber + 1);
         }
@@ -209,6 +209,7 @@ namespace ServerCommon
                     int oldValue = m_lastReceiveSerialNumber;
 
                     m_lastReceiveSerialNumber = lastReceivedSerialNumber;
+                    m_lastReceiveMessageType = netMsg.MessageId;
                     LogUtilServer.All.Info("SetLastReceivedSerialNumber. (first)" + this.SocketInfo.flag + " [Receive] " + this.SocketInfo.NetChannel + " " + OnGetNetContextMark() + " old:" + oldValue + " now:" + this.LastReceiveSerialNumber);
                     return true;
                 }

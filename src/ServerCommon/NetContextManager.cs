@@ -97,6 +97,8 @@ namespace ServerCommon
                             {
                                 LogUtilServer.All.Error("Old NetContext not in Authed. " + "isReconnect = false" + " Old = [" + oldNetContext.Flag + "] New = [" + netContext.Flag + "]");
                                 WantToRemoveNetContext(netContext, "isReconnect = false, and has old NetContext. but NetContextStatus != Authed");
+                                // WantToRemoveNetContext removed the mark's entry, which is the old NetContext's
+                                AddNetContext(oldNetContext);
                                 return false;
                             }
                         case NetContextStatus.Authed:
@@ -120,6 +122,8 @@ namespace ServerCommon
                             {
                                 LogUtilServer.All.Error("Old NetContext not in Authed. " + "isReconnect = true" + " Old = [" + oldNetContext.Flag + "] New = [" + netContext.Flag + "]");
                                 WantToRemoveNetContext(netContext, "isReconnect = true, and has old NetContext. but NetContextStatus != Authed");
+                                // WantToRemoveNetContext removed the mark's entry, which is the old NetContext's
+                                AddNetContext(oldNetContext);
                                 return false;
                             }
                         case NetContextStatus.Authed:
