@@ -87,7 +87,10 @@ public class StringUtil
             assembleString += item;
             assembleString += ",";
         }
-        assembleString = assembleString.TrimEnd(",".ToCharArray());
+        if (assembleString.Length > 0)
+        {
+            assembleString = assembleString.Remove(assembleString.Length - 1);
+        }
         return assembleString;
     }
     #endregion
@@ -163,11 +166,9 @@ public class StringUtil
                 break;
             }
             string tag;
-            if (GetHtmlFormatTag(source, index, out tag))
+            HtmlFormatTagInfo info;
+            if (GetHtmlFormatTag(source, index, out tag) && GetSubStringBetweenHtmlFormatTag(source, index, tag, out info))
             {
-                HtmlFormatTagInfo info;
-                GetSubStringBetweenHtmlFormatTag(source, index, tag, out info);
-
                 if(index<info.tagStartStartFlagIndex)
                 {
                     /*************************/
@@ -178,7 +179,7 @@ public class StringUtil
                     outterInfo.contextBetweenTag = outterInfo.contextAll;
                     outterInfo.tagStartStartFlagIndex = index;
                     outterInfo.tagStartEndFlagIndex = outterInfo.tagStartStartFlagIndex;
-                    outterInfo.tagEndStartFlagIndex = info.tagStartStartFlagIndex - index - 1;
+                    outterInfo.tagEndStartFlagIndex = info.tagStartStartFlagIndex - 1;
                     outterInfo.tagEndEndFlagIndex = outterInfo.tagEndStartFlagIndex;
                     tagInfoList.Add(outterInfo);
                     /*************************/
@@ -200,7 +201,7 @@ public class StringUtil
                     outterInfo.contextBetweenTag = outterInfo.contextAll;
                     outterInfo.tagStartStartFlagIndex = index;
                     outterInfo.tagStartEndFlagIndex = outterInfo.tagStartStartFlagIndex;
-                    outterInfo.tagEndStartFlagIndex = source.Length - index - 1;
+                    outterInfo.tagEndStartFlagIndex = source.Length - 1;
                     outterInfo.tagEndEndFlagIndex = outterInfo.tagEndStartFlagIndex;
                     tagInfoList.Add(outterInfo);
                     /*************************/
@@ -225,12 +226,16 @@ public class StringUtil
 
         string startFlag = @"<";
         string endFlag = @">";
-        string startEndFlag = @"</";
+        string startEndFlag = @"</" + htmlFormatTag + @">";
         string endEndFlag = @">";
 
         info.tagStartStartFlagIndex = source.IndexOf(startFlag, startIndex);
         info.tagStartEndFlagIndex = source.IndexOf(endFlag, info.tagStartStartFlagIndex);
         info.tagEndStartFlagIndex = source.IndexOf(startEndFlag, info.tagStartEndFlagIndex);
+        if (info.tagEndStartFlagIndex == -1)
+        {
+            return false;
+        }
         info.tagEndEndFlagIndex = source.IndexOf(endEndFlag, info.tagEndStartFlagIndex);
 
         info.tag = htmlFormatTag;

@@ -140,7 +140,7 @@ public class TimeUtil
     //=================DataTime To String================
     public static string DateTimeToString(DateTime dateTime)
     {
-        return String.Format("{0:yyyy/MM/dd-HH:mm:ss-fffffff}", dateTime);
+        return String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd-HH:mm:ss-fffffff}", dateTime);
     }
     public static DateTime StringToDateTime(string dateTimeString)
     {
@@ -157,7 +157,7 @@ public class TimeUtil
     //以14位数字表示yyyyMMddHHmmss
     public static string DateTimeToCompactString(DateTime dateTime)
     {
-        return String.Format("{0:yyyyMMddHHmmss}", dateTime);
+        return String.Format(CultureInfo.InvariantCulture, "{0:yyyyMMddHHmmss}", dateTime);
     }
     public static DateTime CompactStringToDateTime(string dateTimeString)
     {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using IOCP.Server;
 using NetMessageCommon;
 using Xunit;
@@ -38,6 +39,14 @@ namespace NetCommon.Tests
             Assert.Equal("ab", parts[1].contextBetweenTag);
             Assert.Equal("y", parts[2].contextAll);
 
+            parts = StringUtil.GetSubStringWithHtmlFormatTag("<B><I>x</I></B>y");
+            Assert.Equal(2, parts.Count);
+            Assert.Equal("<I>x</I>", parts[0].contextBetweenTag);
+            Assert.Equal("y", parts[1].contextAll);
+
+            parts = StringUtil.GetSubStringWithHtmlFormatTag("a<B>b");
+            Assert.Equal("a<B>b", Assert.Single(parts).contextAll);
+
             string tag;
             Assert.True(StringUtil.GetHtmlFormatTag("<color=red>a</color>", 0, out tag));
             Assert.Equal("color", tag);
@@ -52,6 +61,20 @@ namespace NetCommon.Tests
             Assert.Equal(DateTime.MinValue, TimeUtil.StringToDateTime("not a time"));
             Assert.Equal("20200102030405", TimeUtil.DateTimeToCompactString(time));
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), TimeUtil.CompactStringToDateTime("20200102030405"));
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo dotted = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            dotted.DateTimeFormat.DateSeparator = ".";
+            dotted.DateTimeFormat.TimeSeparator = ".";
+            CultureInfo.CurrentCulture = dotted;
+            try
+            {
+                Assert.Equal(time, TimeUtil.StringToDateTime(TimeUtil.DateTimeToString(time)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             Assert.Equal(new DateTime(1970, 1, 1), TimeUtil.Double2DateTime(0));
             Assert.Equal(new DateTime(1970, 1, 2), TimeUtil.Double2DateTime(TimeUtil.DateTime2Double(new DateTime(1970, 1, 2))));
