@@ -215,13 +215,39 @@ namespace NetCommon.Tests
             using (SocketPeers peers = new SocketPeers(SocketModuleType.AsyncEvent))
             using (Socket other = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
             {
-                peers.ConnectAndAuth(7);
+                SocketInfo socketInfo = peers.ConnectAndAuth(7);
                 other.Connect(IPAddress.Loopback, peers.Port);
                 Poll.Until(() => peers.Server.SocketInfoManager.ClientSocketList.Count == 2);
 
                 peers.Server.Stop();
                 other.ReceiveTimeout = 10000;
                 Assert.Equal(0, other.Receive(new byte[16]));
+                // The connector sees the close itself, long before its heartbeat would time out.
+                Poll.Until(() => socketInfo.SocketInfoStatus == SocketInfoStatus.Failed || socketInfo.SocketInfoStatus == SocketInfoStatus.Closed);
+            }
+        }
+
+        [Fact]
+        public void StoppingOneSelectListenerLeavesAnotherListening()
+        {
+            using (SocketPeers peers = new SocketPeers(SocketModuleType.Select))
+            using (Socket other = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            {
+                SocketListenService second = new SocketListenService();
+                int secondPort = SocketPeers.FreePort();
+                second.SetListenIpAndPort(IPAddress.Loopback, secondPort);
+                second.SetMessageRegister(peers.Register, peers.Register);
+                second.SetSleepTime(1);
+                Assert.True(second.Start());
+
+                peers.Server.Stop();
+
+                other.Connect(IPAddress.Loopback, secondPort);
+                Poll.Until(() => second.SocketInfoManager.ClientSocketList.Count == 1);
+                using (Socket refused = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+                {
+                    Assert.Throws<SocketException>(() => refused.Connect(IPAddress.Loopback, peers.Port));
+                }
             }
         }
     }

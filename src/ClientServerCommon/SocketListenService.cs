@@ -12,7 +12,7 @@ namespace ClientServerCommon
         int m_maxBackLog = 10;
 
         //监听端口的传输socket实例
-        static Socket m_listenSocket;
+        Socket m_listenSocket;
         MessageRegister messageRegisterRecevier;
         MessageRegister messageRegisterSender;
         //生成工作线程

@@ -224,7 +224,8 @@ namespace ServerCommon
             receiveNumber = -1;
             if (socketInfo.socketInfoType == SocketInfoType.Client || SocketConstant.SocketModuleType == SocketModuleType.Select)
             {
-                if(socketInfo.socket.Available == 0)
+                // A readable socket with nothing available was closed by its peer: Receive returns 0 below.
+                if(socketInfo.socket.Available == 0 && !socketInfo.socket.Poll(0, SelectMode.SelectRead))
                 {
                     return null;
                 }
