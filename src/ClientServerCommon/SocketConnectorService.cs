@@ -87,10 +87,9 @@ namespace ClientServerCommon {
         private bool ConnectByIp(string netContextMark, IPAddress ipAddress, int port, bool isReconnect, out SocketInfo socketInfo) {
             LogUtilServer.All.Info(">>> SocketClient Connect");
             socketInfo = null;
+            Socket socketClient = null;
             try
             {
-                Socket socketClient = null;
-
                 if (ipAddress.AddressFamily == AddressFamily.InterNetworkV6)
                 {
                     // IPV6
@@ -110,6 +109,10 @@ namespace ClientServerCommon {
             catch (Exception e)
             {
                 LogUtilServer.All.Error("socket connect failed. ", e);
+                if (socketClient != null)
+                {
+                    socketClient.Close();
+                }
                 return false;
             }
             return true;

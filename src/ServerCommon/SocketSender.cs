@@ -184,6 +184,7 @@ namespace ServerCommon
                 //分包多发
                 int oneSendLen = (int)(msBytes.Length - offset);
                 byte[] byteData = new byte[oneSendLen];
+                msBytes.Position = offset;
                 msBytes.Read(byteData, 0, oneSendLen);
                 int resultLen1 = socket.Send(byteData);
 
@@ -225,9 +226,10 @@ namespace ServerCommon
 
         public void ForceSendRemainMessage(SocketInfo socketInfo)
         {
+            List<NetMessage> netMessageList = null;
             try
             {
-                List<NetMessage> netMessageList = socketInfo.SendMessageQ.DequeueList();
+                netMessageList = socketInfo.SendMessageQ.DequeueList();
                 if(netMessageList.Count == 0)
                 {
                     return;
@@ -238,6 +240,10 @@ namespace ServerCommon
             {
                 LogUtilServer.All.Error(e.Message, e);
                 socketInfo.SetFailed();
+                if (netMessageList != null && socketInfo.NetContext != null)
+                {
+                    socketInfo.NetContext.AddRangeSendFailedNetMessage(netMessageList);
+                }
             }
         }
 
