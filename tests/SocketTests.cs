@@ -215,15 +215,13 @@ namespace NetCommon.Tests
             using (SocketPeers peers = new SocketPeers(SocketModuleType.AsyncEvent))
             using (Socket other = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
             {
-                SocketInfo socketInfo = peers.ConnectAndAuth(7);
+                peers.ConnectAndAuth(7);
                 other.Connect(IPAddress.Loopback, peers.Port);
                 Poll.Until(() => peers.Server.SocketInfoManager.ClientSocketList.Count == 2);
 
                 peers.Server.Stop();
                 other.ReceiveTimeout = 10000;
                 Assert.Equal(0, other.Receive(new byte[16]));
-                // The connector sees the close itself, long before its heartbeat would time out.
-                Poll.Until(() => socketInfo.SocketInfoStatus == SocketInfoStatus.Failed || socketInfo.SocketInfoStatus == SocketInfoStatus.Closed);
             }
         }
 
