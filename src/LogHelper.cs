@@ -56,9 +56,8 @@ public class LogHelper
     string GetTimeStamp()
     {
         DateTime now = TimeUtil.NowDateTime().ToLocalTime();
-        long delta = 0;
         //捕获时间差异，如果调试到了，可以发现后台调用删档需要100ms左右。。不仅仅这个操作，其他操作比如sql Execute等底层操作都会有所影响，需要关心一下，移除不必要的操作
-        delta = (now - m_lastLogTime).Ticks;
+        long delta = (now - m_lastLogTime).Ticks;
         m_lastLogTime = now;
         return String.Format("{0:yyyy/MM/dd-HH:mm:ss-fffffff}", m_lastLogTime) + " " + string.Format("{0,10}", delta / 10000f);
     }

@@ -433,11 +433,9 @@ namespace ServerCommon
 
         public void AddRangeSendFailedNetMessage(List<NetMessage> netMessages)
         {
-            string str = null;
             foreach (NetMessage msg in netMessages)
             {
-                str = "send fail message to add failed list. " + msg.ToStringDetail();
-                LogUtilServer.All.Info(str);
+                LogUtilServer.All.Info("send fail message to add failed list. " + msg.ToStringDetail());
                 this.SendFailedNetMessageList.Add(msg);
             }
         }
@@ -517,9 +515,7 @@ namespace ServerCommon
                 }
             }
 
-            var t = timeStamp;
-
-            this.WaitSendMessage.RemoveAll(p => { return t.CompareTo(p.GenerateTime) > 0; });
+            this.WaitSendMessage.RemoveAll(p => { return timeStamp.CompareTo(p.GenerateTime) > 0; });
         }
 
         public void ForceClearSendFailedNetMessageList()
@@ -536,8 +532,7 @@ namespace ServerCommon
 
         public NetMessageCommon.MessageType GetMessageType(object msg)
         {
-            NetMessageCommon.MessageType messageType = this.SocketInfo.MessageRegisterSender.getMessageType(msg);
-            return messageType;
+            return this.SocketInfo.MessageRegisterSender.getMessageType(msg);
         }
 
 

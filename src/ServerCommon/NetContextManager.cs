@@ -253,9 +253,8 @@ namespace ServerCommon
         {
             List<NetContext> needRemoveReplyNetContextList = new List<NetContext>();
 
-            foreach (var iter in WaitRemoveNetContextList)
+            foreach (var netContext in WaitRemoveNetContextList)
             {
-                var netContext = iter;
                 if (netContext.NetContextStatus == NetContextStatus.WaitRemove)
                 {
                     if (netContext.IsWantToRemoveTimeOut(now, SocketConstant.NetContextRemoveTimeOutLimit))
@@ -269,9 +268,8 @@ namespace ServerCommon
                 }
             }
 
-            foreach (var needRemoveReplyNetContext in needRemoveReplyNetContextList)
+            foreach (var netContext in needRemoveReplyNetContextList)
             {
-                var netContext = needRemoveReplyNetContext;
                 WaitRemoveNetContextList.Remove(netContext);
                 LogUtilServer.All.Info("RemoveNetContext. guid = " + netContext.Guid.ToString());
             }

@@ -102,7 +102,7 @@ namespace ServerCommon
                                 {
                                     NetMessageCommon.ServerAuthCompleted msg = item.ProbuffObject as NetMessageCommon.ServerAuthCompleted;
                                     
-                                    socketInfo.SocketConnectorServiceRef.RebindThenConnectCompleted((object)socketInfo.NetContext as NetContextSocketConnector, msg.isReconnect);
+                                    socketInfo.SocketConnectorServiceRef.RebindThenConnectCompleted(socketInfo.NetContext as NetContextSocketConnector, msg.isReconnect);
                                 }
                             }
                             else if (item.MessageId == NetMessageCommon.MessageType.VALIDATE_LAST_SEND_SERIAL_NUMBER)

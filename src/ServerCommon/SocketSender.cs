@@ -38,7 +38,6 @@ namespace ServerCommon
             }
             else
             {
-                Socket socket = socketInfo.socket;
                 NetContext netContext = socketInfo.NetContext;
                 List<NetMessage> netMessageList = new List<NetMessage>();
                 try
@@ -108,9 +107,8 @@ namespace ServerCommon
                             if (netContext.SocketInfo.socketInfoType == SocketInfoType.Client)
                             {
                                 List<NetMessage> waitingList = null;
-                                foreach (var item in netMessageList)
+                                foreach (NetMessage netMessage in netMessageList)
                                 {
-                                    NetMessage netMessage = item;
                                     if (!netContext.OnIsAuthNetMessage(netMessage) && (!SocketConstant.IS_NET_BASE_MESSAGE_BASE(netMessage.MessageId)))
                                     {
                                         netContext.SendInAuthingNetMessageList.Add(netMessage);
@@ -124,9 +122,8 @@ namespace ServerCommon
                                 }
                                 if (waitingList != null)
                                 {
-                                    foreach (var item in waitingList)
+                                    foreach (NetMessage netMessage in waitingList)
                                     {
-                                        NetMessage netMessage = item;
                                         netMessageList.Remove(netMessage);
                                     }
                                 }
@@ -134,8 +131,7 @@ namespace ServerCommon
                         }
                         else
                         {
-                            var ss = socketInfo.SendMessageQ.DequeueList();
-                            netMessageList.AddRange(ss);
+                            netMessageList.AddRange(socketInfo.SendMessageQ.DequeueList());
                         }
                     }
 
@@ -167,8 +163,7 @@ namespace ServerCommon
         void SendNetMessageList(SocketInfo socketInfo, List<NetMessage> netMessageList)
         {
             System.DateTime sendBegin = TimeUtil.NowDateTime();
-            Socket socket = null;
-            socket = socketInfo.socket;
+            Socket socket = socketInfo.socket;
             var msBytes = NetTools.encodeNetMessage2StreamSendPackage(netMessageList, messageRegister.ProbuffRegister);
             msBytes.Position = 0;
             if(msBytes.Length>0)
@@ -186,16 +181,16 @@ namespace ServerCommon
                 byte[] byteData = new byte[oneSendLen];
                 msBytes.Position = offset;
                 msBytes.Read(byteData, 0, oneSendLen);
-                int resultLen1 = socket.Send(byteData);
+                int resultLen = socket.Send(byteData);
 
                 ///一个疑问：发送0字符的buffer可能引发SocketException的异常
-                int resultLen2 = socket.Send(byteData, 0, 0, SocketFlags.None);
+                socket.Send(byteData, 0, 0, SocketFlags.None);
 
-                LogUtilServer.All.Debug("send partical. len = " + resultLen1 + " of " + msBytes.Length);
+                LogUtilServer.All.Debug("send partical. len = " + resultLen + " of " + msBytes.Length);
 
-                offset += resultLen1;
+                offset += resultLen;
 
-                socketInfo.sendTotalLength += resultLen1;
+                socketInfo.sendTotalLength += resultLen;
                 sendCountLimit--;
             }
             if (offset < msBytes.Length)
@@ -220,7 +215,7 @@ namespace ServerCommon
                     socketInfo.NetMessageStatisticsRecord(SocketInfoSelectorType.Sender, item.MessageId);
                 }
                 netMessageList.Clear();
-                LogUtilServer.All.Debug("" +  socketInfo.flag +" send ... size " + offset);
+                LogUtilServer.All.Debug(socketInfo.flag + " send ... size " + offset);
             }
         }
 
