@@ -132,27 +132,27 @@ namespace ClientServerCommon {
                         return;
                     }
                 }
-                NetContext netContext2 = m_waitAuthingNetContextList.Find(p => p == socketInfoInAuthingCacheInOutSide.NetContext);
-                if (netContext2 != null)
+                NetContext waitAuthingNetContext = m_waitAuthingNetContextList.Find(p => p == socketInfoInAuthingCacheInOutSide.NetContext);
+                if (waitAuthingNetContext != null)
                 {
                     //can't handle .netContextMark == filter , cauz netContextMark maybe overwrite first time.
-                    netContext2.SocketInfo.WantToClose("SocketConnectorService.Disconnect(). by socketInfoInAuthingCacheInOutSide In NetContextManager.WaitAuthingNetContextList.");
+                    waitAuthingNetContext.SocketInfo.WantToClose("SocketConnectorService.Disconnect(). by socketInfoInAuthingCacheInOutSide In NetContextManager.WaitAuthingNetContextList.");
                     return;
                 }
             }
 
-            NetContext netContext3 = NetContextManager.GetNetContext(netContextMark);
-            if (netContext3 != null)
+            NetContext netContextByMark = NetContextManager.GetNetContext(netContextMark);
+            if (netContextByMark != null)
             {
-                if (netContext3.SocketInfo != null)
+                if (netContextByMark.SocketInfo != null)
                 {
-                    netContext3.SocketInfo.WantToClose("SocketConnectorService.Disconnect(). by netContextMark");
+                    netContextByMark.SocketInfo.WantToClose("SocketConnectorService.Disconnect(). by netContextMark");
                 }
                 else
                 {
                     LogUtilServer.All.Error("netContext.SocketInfo == null, may be closed ago. netContextMark = " + netContextMark);
                 }
-                ((NetContextSocketConnector)netContext3).SetClientMark(netContextMark);
+                ((NetContextSocketConnector)netContextByMark).SetClientMark(netContextMark);
             }
             else
             {
@@ -182,8 +182,8 @@ namespace ClientServerCommon {
             if (socketInfoInAuthingCacheInOutSide != null)
             {
                 NetContext netContextInAuthingCacheInOutSide = socketInfoInAuthingCacheInOutSide.NetContext;
-                NetContext netContext2 = WaitAuthingNetContextList.Find(p => p == netContextInAuthingCacheInOutSide);
-                if (netContext2 != null)
+                NetContext waitAuthingNetContext = WaitAuthingNetContextList.Find(p => p == netContextInAuthingCacheInOutSide);
+                if (waitAuthingNetContext != null)
                 {
                     return socketInfoInAuthingCacheInOutSide.NetContext.SocketInfo.SocketInfoStatus;
                 }

@@ -109,8 +109,8 @@ namespace ServerCommon
         string m_bindNetContextMarkCache = null;
 
         public string BindNetContextMarkCache { get { return m_bindNetContextMarkCache; } }
-        bool m_UnBindByReconnect = false;
-        public bool UnBindByReconnect {get { return m_UnBindByReconnect; } }
+        bool m_unBindByReconnect = false;
+        public bool UnBindByReconnect {get { return m_unBindByReconnect; } }
 
         public DateTime wantToCloseTime;
         public string wantToCloseReason;
@@ -253,7 +253,7 @@ namespace ServerCommon
                     LogUtilServer.All.Info(flag +" UnBindNetContext netContext = " + m_netContext.ToString());
                     m_netContext.SetSocketInfo (null);
                     m_netContext = null;
-                    m_UnBindByReconnect = unBindByReconnect;
+                    m_unBindByReconnect = unBindByReconnect;
                 }
             }
         }

@@ -165,9 +165,9 @@ namespace CommonDll.CommonUtils.Profermance
         {
             long time = 0;
 
-            foreach (Result numTime in m_probeResults)
+            foreach (Result result in m_probeResults)
             {
-                time += numTime.ElapsedMilliseconds;
+                time += result.ElapsedMilliseconds;
             }
 
             return time;
@@ -176,9 +176,9 @@ namespace CommonDll.CommonUtils.Profermance
         public override string ToString()
         {
             string str = "[ ProbeName = " + ProbeName;
-            foreach (Result numTime in m_probeResults)
+            foreach (Result result in m_probeResults)
             {
-                str += numTime.ToString();
+                str += result.ToString();
             }
             str += " ]";
 

@@ -1,5 +1,5 @@
 /*
- * Process-wide registry of ProfermanceStatistics keyed by name, built on RegisterManager. Get
+ * Process-wide registry of ProfermanceStatistics keyed by name, built on RegisterAble. Get
  * creates an entry on first request, so AddRecord and Reset never need a prior registration.
  */
 namespace CommonDll.CommonUtils.Profermance
@@ -29,7 +29,7 @@ namespace CommonDll.CommonUtils.Profermance
                     }
                 }
 
-                // Reads the entry back through GetByKey after registering, so the caller receives
+                // Reads the entry back through getByKey after registering, so the caller receives
                 // whatever is stored under the name.
                 result = this.getByKey(_name);
             }
